@@ -4,16 +4,16 @@ namespace PatchUI
 {
     public class MyGlobalVar
     {
-        public bool bSlientMode = false;
+        public bool bSilentMode = false;
 
         public MyGlobalVar()
         {
-            string[] nArgsArray = Environment.GetCommandLineArgs();
-            foreach (string strArg in nArgsArray)
+            string[] strArgsArray = Environment.GetCommandLineArgs();
+            foreach (string strArg in strArgsArray)
             {
                 if (strArg == "/S" || strArg == "/s")
                 {
-                    bSlientMode = true;
+                    bSilentMode = true;
                 }
             }
         }

@@ -165,8 +165,8 @@ namespace PatchUI
             this.Title = muiStrTab.getMuiString(muiStrTab.strCurrentDir + "PatchUI.xml", "", "Title");
             btnNext.Content = muiStrTab.getMuiString(muiStrTab.strCurrentDir + "PatchUI.xml", "", "Next");
             btnExit.Content = muiStrTab.getMuiString(muiStrTab.strCurrentDir + "PatchUI.xml", "", "Close");
-            MyGlobalVar bSlientMode = new MyGlobalVar();
-            if (bSlientMode.bSlientMode)
+            MyGlobalVar myGlobalVar = new MyGlobalVar();
+            if (myGlobalVar.bSilentMode)
             {
                 exitProg();
             }

@@ -137,8 +137,8 @@ namespace PatchUI
 
             UI_Refresh();
 
-            MyGlobalVar bSlientMode = new MyGlobalVar();
-            if(bSlientMode.bSlientMode)
+            MyGlobalVar myGlobalVar = new MyGlobalVar();
+            if(myGlobalVar.bSilentMode)
             {
                 nextPage();
             }
