@@ -88,11 +88,11 @@ namespace PatchUI
                 return r;
             }
 
-            XmlDocument objXl = new XmlDocument();
-            objXl.XmlResolver = null;
+            XmlDocument objXml = new XmlDocument();
+            objXml.XmlResolver = null;
             try
             {
-                objXl.Load(strFilename);
+                objXml.Load(strFilename);
             }
             catch
             {
@@ -107,7 +107,7 @@ namespace PatchUI
             XmlNodeList nodeList;
             try
             {
-                nodeList = objXl.SelectNodes(strXPath);
+                nodeList = objXml.SelectNodes(strXPath);
             }
             catch
             {
